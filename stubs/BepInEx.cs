@@ -1,0 +1,25 @@
+// Stand-in for the parts of BepInEx, the plug-in loader, that the mods use; BepInEx itself is not here.
+using System;
+
+namespace BepInEx
+{
+    public abstract class BaseUnityPlugin
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class BepInPlugin : Attribute
+    {
+        public BepInPlugin(string GUID, string Name, string Version)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class BepInProcess : Attribute
+    {
+        public BepInProcess(string ProcessName)
+        {
+        }
+    }
+}
