@@ -130,11 +130,12 @@ namespace GameDataEditor
             LoadFromSavedData(key);
         }
 
-        /// <summary>The game loads the rule's fields here; only its key is kept, and its own icon stays unset.</summary>
+        /// <summary>The game loads the rule's fields here; this stand-in keeps the key and has no icon of its own.</summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LoadFromSavedData(string dataKey)
         {
             _key = dataKey;
+            _Icon = null;
         }
     }
 }
