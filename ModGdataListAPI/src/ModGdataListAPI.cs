@@ -46,22 +46,22 @@ namespace ModGdataListAPI
 
             // All helpers are built before any is applied, so every entry's data is read before
             // any target list changes.
-            List<ModGdataListHelper> Helper = new List<ModGdataListHelper>();
+            List<ModGdataListHelper> helperList = new List<ModGdataListHelper>();
             foreach (var key in AddKeyList)
             {
                 var helper = new ModGdataListHelper(key);
                 helper.isAdd = true;
                 helper.isRemove = false;
-                Helper.Add(helper);
+                helperList.Add(helper);
             }
             foreach (var key in RemoveKeyList)
             {
                 var helper = new ModGdataListHelper(key);
                 helper.isAdd = false;
                 helper.isRemove = true;
-                Helper.Add(helper);
+                helperList.Add(helper);
             }
-            foreach (var helper in Helper)
+            foreach (var helper in helperList)
             {
                 helper.Change();
             }
@@ -118,22 +118,22 @@ namespace ModGdataListAPI
         {
             try
             {
-                object T;
-                GDEDataManager.masterData.TryGetValue(TargetMainKey, out T);
+                object record;
+                GDEDataManager.masterData.TryGetValue(TargetMainKey, out record);
 
-                object v;
+                object value;
 
-                (T as Dictionary<string, object>).TryGetValue(TargetKey, out v);
+                (record as Dictionary<string, object>).TryGetValue(TargetKey, out value);
 
 
 
                 // The value is read through "as", so a missing target record or field, or one that
                 // is not a List<object>, becomes null and the next line throws; the catch turns
                 // that into an ERROR log instead of stopping the batch.
-                List<object> dictionary = v as List<object>;
+                List<object> list = value as List<object>;
                 // Strings are boxed to object so they can join the table's untyped list;
                 // duplicates are appended, not skipped.
-                dictionary.AddRange(MyList.ConvertAll(str => (object)str));
+                list.AddRange(MyList.ConvertAll(str => (object)str));
                 Debug.Log("SUCCESS：Add  " + TargetMainKey + "   " + TargetKey);
             }
             catch
@@ -147,21 +147,21 @@ namespace ModGdataListAPI
         {
             try
             {
-                object T;
-                GDEDataManager.masterData.TryGetValue(TargetMainKey, out T);
+                object record;
+                GDEDataManager.masterData.TryGetValue(TargetMainKey, out record);
 
-                object v;
+                object value;
 
-                (T as Dictionary<string, object>).TryGetValue(TargetKey, out v);
+                (record as Dictionary<string, object>).TryGetValue(TargetKey, out value);
 
 
 
-                List<object> dictionary = v as List<object>;
+                List<object> list = value as List<object>;
                 foreach (var item in MyList)
                 {
                     // List.Remove drops only the first equal entry per item, so a string added
                     // twice needs two removals; items not present are ignored.
-                    dictionary.Remove(item);
+                    list.Remove(item);
                 }
                 Debug.Log("SUCCESS：Remove  " + TargetMainKey + "   " + TargetKey);
             }

@@ -73,12 +73,12 @@ namespace RALRARIA
                 }
                 if (GDEDataManager.GetAllDataKeysBySchema("ModGdataListHelperBundle", out List<string> helperBundleList))
                 {
-                    List<ModGdataListAPI.ModGdataListHelperBundle> classBandleList = new List<ModGdataListAPI.ModGdataListHelperBundle>();
+                    List<ModGdataListAPI.ModGdataListHelperBundle> classBundleList = new List<ModGdataListAPI.ModGdataListHelperBundle>();
                     foreach (string dataKey in helperBundleList)
                     {
-                        classBandleList.Add(new ModGdataListAPI.ModGdataListHelperBundle(dataKey));
+                        classBundleList.Add(new ModGdataListAPI.ModGdataListHelperBundle(dataKey));
                     }
-                    foreach (ModGdataListAPI.ModGdataListHelperBundle modGdataListHelperBundle in classBandleList)
+                    foreach (ModGdataListAPI.ModGdataListHelperBundle modGdataListHelperBundle in classBundleList)
                     {
                         // Bundles are only applied here when AutoChange is set; other bundles are
                         // left for callers to apply themselves.
