@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameDataEditor;
 
-
 namespace ModGdataListAPI
 {
     public class ModGdataListHelperBundle
@@ -28,10 +27,8 @@ namespace ModGdataListAPI
         public bool AutoChange;
         public void Change()
         {
-
             ChangeByKeyList(AddKeyList, RemoveKeyList);
         }
-
 
         public void UnChange()
         {
@@ -42,8 +39,6 @@ namespace ModGdataListAPI
 
         public static void ChangeByKeyList(List<string> AddKeyList, List<string> RemoveKeyList)
         {
-
-
             // All helpers are built before any is applied, so every entry's data is read before
             // any target list changes.
             List<ModGdataListHelper> helperList = new List<ModGdataListHelper>();
@@ -90,7 +85,7 @@ namespace ModGdataListAPI
         public bool isAdd = false;
         public bool isRemove = false;
 
-        public ModGdataListHelper(string TargetMainKey, string TargetKey,   List<string> MyList, bool isAdd = false, bool isRemove = false)
+        public ModGdataListHelper(string TargetMainKey, string TargetKey, List<string> MyList, bool isAdd = false, bool isRemove = false)
         {
             this.TargetKey = TargetKey;
             this.TargetMainKey = TargetMainKey;
@@ -104,7 +99,6 @@ namespace ModGdataListAPI
         /// </summary>
         public void Change()
         {
-
             if (isAdd)
             {
                 Add();
@@ -122,10 +116,7 @@ namespace ModGdataListAPI
                 GDEDataManager.masterData.TryGetValue(TargetMainKey, out record);
 
                 object value;
-
                 (record as Dictionary<string, object>).TryGetValue(TargetKey, out value);
-
-
 
                 // The value is read through "as", so a missing target record or field, or one that
                 // is not a List<object>, becomes null and the next line throws; the catch turns
@@ -140,8 +131,6 @@ namespace ModGdataListAPI
             {
                 Debug.Log("ERROR：Add  " + TargetMainKey + "   " + TargetKey);
             }
-
-
         }
         public void Remove()
         {
@@ -151,10 +140,7 @@ namespace ModGdataListAPI
                 GDEDataManager.masterData.TryGetValue(TargetMainKey, out record);
 
                 object value;
-
                 (record as Dictionary<string, object>).TryGetValue(TargetKey, out value);
-
-
 
                 List<object> list = value as List<object>;
                 foreach (var item in MyList)
@@ -169,10 +155,7 @@ namespace ModGdataListAPI
             {
                 Debug.Log("ERROR：Remove  " + TargetMainKey + "   " + TargetKey);
             }
-
-
         }
-
     }
 
     public static class PluginInfo
@@ -181,6 +164,4 @@ namespace ModGdataListAPI
         public const string PLUGIN_NAME = "ModGdataListAPI";
         public const string PLUGIN_VERSION = "0.1.0";
     }
-
-
 }

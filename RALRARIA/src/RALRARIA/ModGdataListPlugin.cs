@@ -29,8 +29,6 @@ namespace RALRARIA
         /// </summary>
         static bool loaded = true;
         [HarmonyPatch(typeof(GDEDataManager))]
-
-
         class GDEDataManagerPlugin
         {
             [HarmonyPatch("Init", new Type[] { typeof(bool) })]
@@ -46,7 +44,7 @@ namespace RALRARIA
             {
                 // Already applied for this Init call; running Change again would apply the same
                 // edits twice.
-                if (loaded == true)
+                if (loaded)
                 {
                     return;
                 }

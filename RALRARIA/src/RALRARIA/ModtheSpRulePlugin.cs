@@ -23,8 +23,6 @@ namespace RALRARIA
         }
         static readonly Harmony harmony = new Harmony("ModtheSpRule");
         [HarmonyPatch(typeof(UnlockWindow))]
-
-
         class UnlockWindowPlugin
         {
             [HarmonyPatch("ChallengeUnlock")]
@@ -66,7 +64,6 @@ namespace RALRARIA
 
                 Traverse.Create(__instance).Field("_Icon").SetValue(sprite);
             }
-
         }
     }
 }
