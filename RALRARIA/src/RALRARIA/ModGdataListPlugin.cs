@@ -6,7 +6,7 @@ using GameDataEditor;
 
 namespace RALRARIA
 {
-    [BepInPlugin("ModGdataList", "ModGdataList", "1.0.0")]
+    [BepInPlugin(GUID, GUID, version)]
     [BepInProcess("ChronoArk.exe")]
     public class ModGdataListPlugin : BaseUnityPlugin
     {
@@ -22,7 +22,7 @@ namespace RALRARIA
             if (harmony != null)
                 harmony.UnpatchSelf();
         }
-        static readonly Harmony harmony = new Harmony("ModGdataList");
+        static readonly Harmony harmony = new Harmony(GUID);
         /// <summary>
         /// Cleared by the Init prefix and set again by the postfix, so the helper lists are applied
         /// once per Init call that actually ran the prefix, not on a nested or repeated postfix.

@@ -5,7 +5,7 @@ using GameDataEditor;
 
 namespace RALRARIA
 {
-    [BepInPlugin("ModtheSpRule", "ModtheSpRule", "1.0.0")]
+    [BepInPlugin(GUID, GUID, version)]
     [BepInProcess("ChronoArk.exe")]
     public class ModtheSpRulePlugin : BaseUnityPlugin
     {
@@ -21,7 +21,7 @@ namespace RALRARIA
             if (harmony != null)
                 harmony.UnpatchSelf();
         }
-        static readonly Harmony harmony = new Harmony("ModtheSpRule");
+        static readonly Harmony harmony = new Harmony(GUID);
         [HarmonyPatch(typeof(UnlockWindow))]
         class UnlockWindowPlugin
         {
